@@ -25,6 +25,8 @@ namespace PWI4WF.Controls
 
         public bool PickingEnabled { get; set; }
 
+        private float Radius => Math.Min(Width, Height) / 2f - 2;
+
         public void MarkTarget(RaDec raDec2000)
         {
             _markedTarget = raDec2000;
@@ -39,8 +41,7 @@ namespace PWI4WF.Controls
             {
                 return null;
             }
-            float radius = Math.Min(Width, Height) / 2f - 2;
-            double r = radius * (90 - altDegs) / 90, az = azDegs * Coordinates.DegToRad;
+            double r = Radius * (90 - altDegs) / 90, az = azDegs * Coordinates.DegToRad;
             return new PointF((float)(Width / 2f - r * Math.Sin(az)), (float)(Height / 2f - r * Math.Cos(az)));
         }
 
@@ -51,11 +52,10 @@ namespace PWI4WF.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            float radius = Math.Min(Width, Height) / 2f - 2;
             using (var pen = new Pen(ForeColor))
             using (var brush = new SolidBrush(ForeColor))
             {
-                e.Graphics.DrawEllipse(pen, Width / 2f - radius, Height / 2f - radius, 2 * radius, 2 * radius);
+                e.Graphics.DrawEllipse(pen, Width / 2f - Radius, Height / 2f - Radius, 2 * Radius, 2 * Radius);
                 foreach (SkyObject obj in SkyObjects())
                 {
                     PointF? p = Plot(obj.RaDec2000);
