@@ -70,6 +70,12 @@ public class JobTests
             Assert.EndsWith($"Axis 0: {button.Item2:0.0000} deg    Axis 1: {button.Item3:0.0000} deg", Text(_main, "labelStatus"));
         }
         encoders.Hide();
+        using (var unsubscribed = new SetMountEncodersForm())
+        {
+            unsubscribed.Show();
+            Click(unsubscribed, "buttonSetGemNorthIndex");
+            Click(unsubscribed, "buttonSetGemSouthIndex");
+        }
     }
 
     [Fact]

@@ -51,12 +51,12 @@ namespace PWI4WF.Forms
 
         private void buttonSetGemNorthIndex_Click(object sender, EventArgs e)
         {
-            SetPositionClicked(90,90);
+            SetPositionClicked?.Invoke(90,90);
         }
 
         private void buttonSetGemSouthIndex_Click(object sender, EventArgs e)
         {
-            SetPositionClicked(180,270);
+            SetPositionClicked?.Invoke(180,270);
         }
 
         private void InitializeComponent()
