@@ -125,9 +125,9 @@ namespace PWI4WF.Forms
                 UpdateSidebar();
 
                 // Update related information about the model
-                var xyz = Pwi4.MountService.PointXPCore;
-                int numPoints = xyz.NumPointsUsed;
-                double errorArcsec = MathUtil.RadsToArcsec(xyz.RMSErrorRad);
+                var pointingModel = Pwi4.MountService.PointXPCore;
+                int numPoints = pointingModel.NumPointsUsed;
+                double errorArcsec = MathUtil.RadsToArcsec(pointingModel.RMSErrorRad);
 
                 // Labels updated
                 if (numPoints == 0)
