@@ -166,7 +166,7 @@ namespace PWI4WF.Forms
             }
         }
 
-        private void AlignMountWizard_GotoTargetForm_VisibleChanged(object sender, EventArgs e)
+        private void AlignMountWizard_SelectTargetForm_VisibleChanged(object sender, EventArgs e)
         {
             // This runs on both show and hide. Each showing clears the previous target and
             // disables Go-To until a new target is chosen.
@@ -496,7 +496,7 @@ namespace PWI4WF.Forms
             this.Name = "AlignMountWizard_SelectTargetForm";
             this.Text = "Select Alignment Target";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.AlignMountWizard_SelectTargetForm_FormClosing);
-            this.VisibleChanged += new System.EventHandler(this.AlignMountWizard_GotoTargetForm_VisibleChanged);
+            this.VisibleChanged += new System.EventHandler(this.AlignMountWizard_SelectTargetForm_VisibleChanged);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
