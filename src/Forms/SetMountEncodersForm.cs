@@ -144,7 +144,7 @@ namespace PWI4WF.Forms
             buttonSetGemSouthIndex.UseVisualStyleBackColor = true;
             buttonSetGemSouthIndex.Click += buttonSetGemSouthIndex_Click;
             // 
-            // AlignMountForm
+            // SetMountEncodersForm
             // 
             AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             AutoScaleMode = AutoScaleMode.Font;
@@ -156,7 +156,7 @@ namespace PWI4WF.Forms
             Controls.Add(label2);
             Controls.Add(numericPrimaryAxisDegs);
             Controls.Add(label1);
-            Name = "AlignMountForm";
+            Name = "SetMountEncodersForm";
             Text = "Set Encoders";
             ((ISupportInitialize)numericPrimaryAxisDegs).EndInit();
             ((ISupportInitialize)numericSecondaryAxisDegs).EndInit();
