@@ -59,7 +59,7 @@ namespace PWI4WF.Forms
             _selectedTargetName = name;
 
             // Update the GUI
-            labelSelectedTarget.Text = ("Selected: " + name);
+            labelSelectedTarget.Text = "Selected: " + name;
 
             // Remember the target's coordinates for later
             _targetRaDec2000 = raDec2000;
