@@ -12,7 +12,7 @@ using PWLib.ComboBoxItems;
 using Xunit;
 using static Ui;
 
-// One test a job of ../shared/JOBS.md, through the forms as MyForms joins them.
+// One test for each thing a user does, through the forms as MyForms joins them.
 public class JobTests
 {
     private readonly Pwi4MainForm _main = MyForms.Pwi4MainForm;
@@ -39,7 +39,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job1_StartShowsThemedMainWindowNotConnectedWithSkyChart()
+    public void StartShowsThemedMainWindowNotConnectedWithSkyChart()
     {
         Click(_main, "buttonDisconnect");
         Assert.StartsWith("Not connected", Text(_main, "labelStatus"));
@@ -48,7 +48,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job2_ConnectAndDisconnectShowInStatusLine()
+    public void ConnectAndDisconnectShowInStatusLine()
     {
         Click(_main, "buttonConnect");
         Assert.Matches("^Connected, not slewing +Axis 0: [-0-9.]+ deg +Axis 1: [-0-9.]+ deg$", Text(_main, "labelStatus"));
@@ -57,7 +57,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job3_SetEncodersSendsPositionsToMount()
+    public void SetEncodersSendsPositionsToMount()
     {
         Click(_main, "buttonSetEncoders");
         SetMountEncodersForm encoders = MyForms.SetMountEncodersForm;
@@ -79,7 +79,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job4_EachShowingResetsAndListsTargetsByQuadrant()
+    public void EachShowingResetsAndListsTargetsByQuadrant()
     {
         OpenWizard();
         _select.TargetSelected("Vega", BrightStarCatalog.Stars[4].RaDec2000);
@@ -109,7 +109,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job5_PickingSuggestedTargetSelectsAndMarksIt()
+    public void PickingSuggestedTargetSelectsAndMarksIt()
     {
         OpenWizard();
         SkyObject target = FirstSuggested;
@@ -127,7 +127,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job6_SkyChartClickSelectsOnlyWhileFormShown()
+    public void SkyChartClickSelectsOnlyWhileFormShown()
     {
         OpenWizard();
         Func<SkyObject, PointF> at = s => Chart.Plot(s.RaDec2000).Value;
@@ -144,7 +144,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job7_GotoSlewsThenAddPointReturnsToSelectStep()
+    public void GotoSlewsThenAddPointReturnsToSelectStep()
     {
         OpenWizard();
         _select.Location = new Point(140, 120);
@@ -170,7 +170,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job8_TimerShowsModelStatus()
+    public void TimerShowsModelStatus()
     {
         PointXPCore model = Pwi4.MountService.PointXPCore;
         Field<List<double[]>>(model, "_points").Clear();
@@ -192,7 +192,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job9_DisconnectHidesSelectForm()
+    public void DisconnectHidesSelectForm()
     {
         OpenWizard();
         Pump(0.3);
@@ -203,7 +203,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_FinishAlignmentAsksOnlyOnUserClose()
+    public void FinishAlignmentAsksOnlyOnUserClose()
     {
         OpenWizard();
         var answers = new Queue<DialogResult>(new[] { DialogResult.No, DialogResult.Yes });
